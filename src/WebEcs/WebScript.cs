@@ -33,8 +33,8 @@ namespace WebEcs
     /// Both directory paths end with a backslash; values from the settings file are used unchanged,
     /// so they should keep that trailing separator if later code appends file names.
     /// </summary>
-    public String sUploadDirectory = "c:\\norrimex\\ecs\\MedicaidWv\\Upload\\";
-    public String sDownloadDirectory = "c:\\norrimex\\ecs\\MedicaidWv\\Download\\";
+    public String sUploadDirectory = "c:\\norrimex\\ecs\\MedicaidMe\\Upload\\";
+    public String sDownloadDirectory = "c:\\norrimex\\ecs\\MedicaidMe\\Download\\";
 
     private const String HOME_PAGE_URL = "HomePageUrl";
     private const String LOGIN_PAGE_URL = "LoginPageUrl";
