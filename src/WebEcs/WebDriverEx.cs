@@ -110,10 +110,9 @@ namespace WebEcs
 
                                 if (bCorrectDate)
                                 {
-                                  // Hashtable.Add throws ArgumentException on a duplicate key, so
-                                  // two link cells with the same text abort the scan; the same
-                                  // happens if more than one file type matches one cell.
-                                  htFileList.Add(innerText, theSpanElement.id);
+                                  // Set, not added, so a cell that more than one file type matches,
+                                  // or a repeated link text, keeps one entry and the scan goes on.
+                                  htFileList[innerText] = theSpanElement.id;
                                 }
                                 // Only the first element under the cell is used; its cast to
                                 // IHTMLSpanElement throws if that element is not a span.
@@ -245,14 +244,14 @@ namespace WebEcs
 
                                 // Cells that read exactly "835" are keyed by the report id from
                                 // the second cell; others are keyed by their own text. A repeated
-                                // key makes Hashtable.Add throw.
+                                // key keeps one entry, the last one found.
                                 if (innerText.Equals("835"))
                                 {
-                                  htFileList.Add(sRemitReportId, theSpanElement.id);
+                                  htFileList[sRemitReportId] = theSpanElement.id;
                                 }
                                 else
                                 {
-                                  htFileList.Add(innerText, theSpanElement.id);
+                                  htFileList[innerText] = theSpanElement.id;
                                 }
                                 break;
                               }

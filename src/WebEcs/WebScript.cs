@@ -134,18 +134,20 @@ namespace WebEcs
     {
       if (File.Exists(MEDICAID_ME_SCRIPT_FILE))
       {
-        XmlTextReader xtrReader = new XmlTextReader(MEDICAID_ME_SCRIPT_FILE);
-        // Advances past the first node before the loop, so the first node itself is never passed
-        // to ProcessXmlElement.
-        xtrReader.Read();
-
-        while (xtrReader.Read())
+        using (XmlTextReader xtrReader = new XmlTextReader(MEDICAID_ME_SCRIPT_FILE))
         {
-          // Only start elements are examined; text, end tags and whitespace nodes are skipped by
-          // the loop.
-          if (xtrReader.IsStartElement())
+          // Advances past the first node before the loop, so the first node itself is never passed
+          // to ProcessXmlElement.
+          xtrReader.Read();
+
+          while (xtrReader.Read())
           {
-            ProcessXmlElement(xtrReader);
+            // Only start elements are examined; text, end tags and whitespace nodes are skipped by
+            // the loop.
+            if (xtrReader.IsStartElement())
+            {
+              ProcessXmlElement(xtrReader);
+            }
           }
         }
       }
