@@ -68,7 +68,6 @@ namespace WebEcs
                     if (tdElement.tagName.ToUpper().Equals("TD"))
                     {
                       string outerHtml = tdElement.outerHTML;
-                      string outerText = tdElement.outerText;
                       string innerHtml = tdElement.innerHTML;
                       string innerText = tdElement.innerText;
 
@@ -99,9 +98,9 @@ namespace WebEcs
                             if ((fileType != null) && innerHtml.ToUpper().Contains(fileType.ToUpper()))
                             {
                               // Find the elements of type SPAN
-                              mshtml.IHTMLElementCollection elements3 = (mshtml.IHTMLElementCollection)tdElement.all;
+                              mshtml.IHTMLElementCollection spanElements = (mshtml.IHTMLElementCollection)tdElement.all;
 
-                              System.Collections.IEnumerator spanEnumerator = elements3.GetEnumerator();
+                              System.Collections.IEnumerator spanEnumerator = spanElements.GetEnumerator();
 
                               while (spanEnumerator.MoveNext())
                               {
@@ -196,8 +195,6 @@ namespace WebEcs
                     {
                       mshtml.IHTMLElement tdElement = (mshtml.IHTMLElement)tdEnumerator.Current;
 
-                      string outerHtml = tdElement.outerHTML;
-                      string outerText = tdElement.outerText;
                       string innerHtml = tdElement.innerHTML;
                       string innerText = tdElement.innerText;
 
@@ -233,9 +230,9 @@ namespace WebEcs
                             if (bCorrectType)
                             {
                               // Find the elements of type SPAN
-                              mshtml.IHTMLElementCollection elements3 = (mshtml.IHTMLElementCollection)tdElement.all;
+                              mshtml.IHTMLElementCollection spanElements = (mshtml.IHTMLElementCollection)tdElement.all;
 
-                              System.Collections.IEnumerator spanEnumerator = elements3.GetEnumerator();
+                              System.Collections.IEnumerator spanEnumerator = spanElements.GetEnumerator();
 
                               while (spanEnumerator.MoveNext())
                               {

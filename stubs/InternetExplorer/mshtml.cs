@@ -19,7 +19,6 @@ namespace mshtml
     String innerHTML { get; }
     String innerText { get; }
     String outerHTML { get; }
-    String outerText { get; }
     object children { get; }
     object all { get; }
   }
@@ -90,7 +89,6 @@ namespace mshtml
     public String innerHTML { get { return element.InnerHtml; } }
     public String innerText { get { return element.TextContent; } }
     public String outerHTML { get { return element.OuterHtml; } }
-    public String outerText { get { return element.TextContent; } }
     public object children { get { return HTMLElementCollection.Of(element.Children); } }
     public object all { get { return HTMLElementCollection.Of(element.Descendants<IElement>()); } }
   }
