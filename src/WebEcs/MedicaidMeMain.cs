@@ -127,7 +127,7 @@ namespace WebEcs
       ieDriver.NavigateToUrl(webScript.sLoginPageUrl, true);
 
       // Wait while the IE window stays open, watching for a successful upload
-      bool bWebInitComplete = true;
+      bool bIeWindowOpen = true;
       bool bFileUploadedSuccessfully = false;
       // The window handle is captured once; the loop identifies this browser by that handle among
       // all shell windows.
@@ -135,10 +135,10 @@ namespace WebEcs
 
       // Loops once per second while a shell window with the captured handle exists; closing that
       // window ends the wait.
-      while (bWebInitComplete)
+      while (bIeWindowOpen)
       {
         // Reset each pass, so one pass that finds no matching window ends the loop.
-        bWebInitComplete = false;
+        bIeWindowOpen = false;
 
         SHDocVw.ShellWindows allBrowsers = new SHDocVw.ShellWindowsClass();
 
@@ -150,7 +150,7 @@ namespace WebEcs
             // that window is skipped.
             if (explorer.HWND == iIeHandle)
             {
-              bWebInitComplete = true;
+              bIeWindowOpen = true;
             }
           }
           catch
@@ -161,7 +161,7 @@ namespace WebEcs
 
         try
         {
-          if (bWebInitComplete)
+          if (bIeWindowOpen)
           {
             // Check to see if the upload has completed successfully
             if (ieDriver.CheckPageForMessage("File upload successful"))
